@@ -63,6 +63,7 @@ namespace SbSCh10_1.Web
             System.IO.Stream objStream = objWebCLient.OpenRead(strCSVURL);
 
             objTimeSeriesDataSet = GenerateDataSet(objStream);
+            objStream.Close();
 
             System.IO.StringWriter sw = new System.IO.StringWriter();
             //Create a writer to write XML

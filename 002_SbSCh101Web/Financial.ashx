@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="SbSCh10_1.Web.Financial" %>
