@@ -36,8 +36,11 @@ namespace SbSCh10_1
         private void wc_OpenReadCompleted(object sender,
                                           OpenReadCompletedEventArgs e)
         {
-            // e.Result throws if the request failed or was cancelled, so any download error
-            // surfaces here.
+            // e.Result would throw for a failed request, so the grid stays empty instead.
+            if (e.Error != null)
+            {
+                return;
+            }
             StreamReader sr = new StreamReader(e.Result);
             string strXML = sr.ReadToEnd();
             XDocument xDoc = XDocument.Parse(strXML);
