@@ -19,7 +19,7 @@ trap stop EXIT
 trap 'exit 130' INT TERM
 
 dotnet build -nologo -v q stubs/YahooTable.csproj
-dotnet build -nologo -v q 002_SbSCh101Web/SbSCh10_1.Web.csproj
+dotnet build -nologo -v q SbSCh10_1.Web/SbSCh10_1.Web.csproj
 if [ "${1:-}" = test ]
 then
     dotnet build -nologo -v q tests/SbSCh10_1.Tests.csproj
@@ -27,7 +27,7 @@ fi
 
 mono stubs/bin/YahooTable.exe 2063 stubs &
 PIDS+=($!)
-http_proxy=http://127.0.0.1:2063 fastcgi-mono-server4 /applications=/:"$ROOT/002_SbSCh101Web" /socket=tcp:127.0.0.1:2062 &
+http_proxy=http://127.0.0.1:2063 fastcgi-mono-server4 /applications=/:"$ROOT/SbSCh10_1.Web" /socket=tcp:127.0.0.1:2062 &
 PIDS+=($!)
 nginx -p "$RUN/" -e "$RUN/error.log" -c "$ROOT/nginx.conf" &
 PIDS+=($!)
