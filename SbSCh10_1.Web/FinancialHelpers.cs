@@ -59,8 +59,8 @@ namespace SbSCh10_1.Web
             DataSet objTimeSeriesDataSet = new DataSet();
 
             string strCSVURL = BuildYahooURI(strTicker, strStartDate, strEndDate);
-            WebClient objWebCLient = new WebClient();
-            System.IO.Stream objStream = objWebCLient.OpenRead(strCSVURL);
+            WebClient objWebClient = new WebClient();
+            System.IO.Stream objStream = objWebClient.OpenRead(strCSVURL);
 
             objTimeSeriesDataSet = GenerateDataSet(objStream);
             objStream.Close();
