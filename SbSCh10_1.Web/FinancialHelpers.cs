@@ -11,8 +11,6 @@ namespace SbSCh10_1.Web
     {
         public string BuildYahooURI(string strTicker, string strStartDate, string strEndDate)
         {
-            string strURI;
-
             // Both dates are parsed with the server's current culture, so "1-1-2009" reads the
             // same either way but "3-4-2009" depends on day/month order; an unparsable string
             // throws here.
@@ -48,8 +46,7 @@ namespace SbSCh10_1.Web
             sbURI.Append("&g=d");
             sbURI.Append("&ignore=.csv");
 
-            strURI = sbURI.ToString();
-            return strURI;
+            return sbURI.ToString();
         }
 
 
